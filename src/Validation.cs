@@ -9,16 +9,16 @@ namespace MelveDex.Plugin.Velnemex.Switch
     {
         public static void VerifyRequestData(BaseRequest request)
         {
-            PluginLogger.Log(LoggingLevel.DEBUG, "EFT.VerifyRequestData");
+            PluginLogger.Log(LoggingLevel.Debug, "EFT.VerifyRequestData");
             if (request.AmountBreakdown == null)
             {
-                PluginLogger.Log(LoggingLevel.ERROR, "AmountBreakdown needs to have a value");
-                throw new EFTArgumentException(EFTException.EFTErrorCode.E_INVALID_ARGUMENT, ParamName.AmountBreakdown, "Needs to have a value");
+                PluginLogger.Log(LoggingLevel.Error, "AmountBreakdown needs to have a value");
+                throw new EFTArgumentException(EFTException.EFTErrorCode.InvalidArgument, ParamName.AmountBreakdown, "Needs to have a value");
             }
             if (request.AmountBreakdown.TotalAmount == 0)
             {
-                PluginLogger.Log(LoggingLevel.ERROR, "Amount can't be equal to 0");
-                throw new EFTArgumentException(EFTException.EFTErrorCode.E_INVALID_ARGUMENT, ParamName.TotalAmount, "Amount can't be equal to 0");
+                PluginLogger.Log(LoggingLevel.Error, "Amount can't be equal to 0");
+                throw new EFTArgumentException(EFTException.EFTErrorCode.InvalidArgument, ParamName.TotalAmount, "Amount can't be equal to 0");
             }
             VerifyAmount(request.AmountBreakdown.TotalAmount, ParamName.TotalAmount);
             VerifyAmount(request.AmountBreakdown.CashbackAmount, ParamName.CashbackAmount);
@@ -31,13 +31,13 @@ namespace MelveDex.Plugin.Velnemex.Switch
 
             if (amount < 0)
             {
-                PluginLogger.Log(LoggingLevel.ERROR, "Amount can't be less than zero");
-                throw new EFTArgumentException(EFTException.EFTErrorCode.E_INVALID_ARGUMENT, paramName, "Amount can't be less than zero.");
+                PluginLogger.Log(LoggingLevel.Error, "Amount can't be less than zero");
+                throw new EFTArgumentException(EFTException.EFTErrorCode.InvalidArgument, paramName, "Amount can't be less than zero.");
             }
             if (amount >= 21474836m)
             {
-                PluginLogger.Log(LoggingLevel.ERROR, "Amount can't be larger than 21474836");
-                throw new EFTArgumentException(EFTException.EFTErrorCode.E_INVALID_ARGUMENT, paramName, "Amount can't be larger than 21474836");
+                PluginLogger.Log(LoggingLevel.Error, "Amount can't be larger than 21474836");
+                throw new EFTArgumentException(EFTException.EFTErrorCode.InvalidArgument, paramName, "Amount can't be larger than 21474836");
             }
         }
     }

@@ -1,3 +1,4 @@
+using MelveDex.Core;
 using MelveDex.Domain;
 using MelveDex.Domain.EFT;
 using MelveDex.Domain.ExternalAccessoryManagement;

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace MelveDex.Plugin.Velnemex.Switch.JsonResponse
 {
     // These messages are returned as a response to their corresponding request. 
@@ -229,5 +231,18 @@ namespace MelveDex.Plugin.Velnemex.Switch.JsonResponse
         // °ONLY_CREDIT  same ...
         // °CARD_BLOCKED  same ...
         public const string WaitingForEcr = "waiting_for_ecr";
+    }
+
+    // What the terminal answers: its message type and its data as texts.
+    public class JsonBaseResponse
+    {
+        public string message_type { get; set; }
+        public Dictionary<string, string> data { get; set; } = new Dictionary<string, string>();
+    }
+
+    // The answer to a transaction: its data and the texts of its receipts.
+    public class JsonTransactionResponse : JsonBaseResponse
+    {
+        public Dictionary<string, string> receipt { get; set; } = new Dictionary<string, string>();
     }
 }

@@ -14,7 +14,7 @@ namespace MelveDex.Plugin.Velnemex.Switch.JsonResponse
 
         public static int ReceiptLineWidth { get { return settingsService.GetValueInt(SettingType.ReceiptLineWidth); } }
 
-        public static string ReceiptUserField { get { return settingsService.GetValueString(SettingType.ReceiptUserField); } }
+        public static string ReceiptUserField { get { return settingsService.GetValueString(SettingType.UserFieldOnReceipt); } }
 
         static public TransactionResponse ProcessPaymentResponse(string rawResponse, string transactionId)
         {

@@ -10,6 +10,7 @@ namespace MelveDex.Plugin.Velnemex
         {
             settingsService.AddSetting(new Setting(SettingType.ReceiptLineWidth, "Number of characters in the receipt line", 40, DataType.Numeric, SettingsService.ValidateReceiptLineWidth, false, false, false));
             settingsService.AddSetting(new Setting(SettingType.UserFieldOnReceipt, "User name displayed on receipt", "Northfield", DataType.Text, ValidateUserFieldOnReceipt, false, false, false));
+            settingsService.AddSetting(new Setting(SettingType.VelnemexClerkIdentificationLastname, "Clerk identification sent to the terminal", "MelveDex", DataType.Text, ValidateUserFieldOnReceipt, false, false, false));
 
 
             return settingsService;
