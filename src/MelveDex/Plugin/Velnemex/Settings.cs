@@ -11,6 +11,8 @@ namespace MelveDex.Plugin.Velnemex
             settingsService.AddSetting(new Setting(SettingType.ReceiptLineWidth, "Number of characters in the receipt line", 40, DataType.Numeric, SettingsService.ValidateReceiptLineWidth, false, false, false));
             settingsService.AddSetting(new Setting(SettingType.UserFieldOnReceipt, "User name displayed on receipt", "Northfield", DataType.Text, ValidateUserFieldOnReceipt, false, false, false));
             settingsService.AddSetting(new Setting(SettingType.VelnemexClerkIdentificationLastname, "Clerk identification sent to the terminal", "MelveDex", DataType.Text, ValidateUserFieldOnReceipt, false, false, false));
+            settingsService.AddSetting(new Setting(SettingType.VelnemexTerminalAddress, "Address of the Velnemex terminal", "127.0.0.1", DataType.Text, ValidateUserFieldOnReceipt, false, false, false));
+            settingsService.AddSetting(new Setting(SettingType.VelnemexTerminalPort, "TCP port of the Velnemex terminal", 20007, DataType.Numeric, ValidateTerminalPort, false, false, false));
 
 
             return settingsService;
@@ -21,6 +23,12 @@ namespace MelveDex.Plugin.Velnemex
         {
             value.ToString();
             return true;
+        }
+
+        private static bool ValidateTerminalPort(object value)
+        {
+            int port;
+            return int.TryParse(value.ToString(), out port) && port > 0 && port < 65536;
         }
     }
 }
