@@ -73,6 +73,7 @@ public class Terminal
     private async Task<JObject> Transaction(JObject request, StreamReader reader, StreamWriter writer)
     {
         string type = (string)request["transaction_type"];
+        bool giftCard = GiftCardTypes.Contains(type);
         await writer.WriteLineAsync(Message("ping", new JObject()).ToString(Formatting.None));
         await reader.ReadLineAsync();
         await writer.WriteLineAsync(Message("connection_success", new JObject { ["event_text"] = "PROCESSING " + type.ToUpper() }).ToString(Formatting.None));
@@ -92,9 +93,15 @@ public class Terminal
             lastApproved = null;
         }
         string status = "0";
-        if (GiftCardTypes.Contains(type))
+        if (giftCard)
         {
-            giftCardBalance = type == "activate" ? (long)request["amount_authorized"] : type == "deposit" ? giftCardBalance + (long)request["amount_authorized"] : type == "void_activate" ? 0 : giftCardBalance;
+            giftCardBalance = type switch
+            {
+                "activate" => (long)request["amount_authorized"],
+                "deposit" => giftCardBalance + (long)request["amount_authorized"],
+                "void_activate" => 0,
+                _ => giftCardBalance
+            };
             data["amount_authorized"] = giftCardBalance;
         }
         else if (type != "reversal" && mode == "signature")
@@ -113,14 +120,14 @@ public class Terminal
         data["transaction_status"] = status;
         data["retrieval_reference_number"] = (100000000000 + sequence).ToString();
         data["stan"] = sequence.ToString("D6");
-        data["pan"] = GiftCardTypes.Contains(type) ? "6035******7701" : "4761******0010";
-        data["issuer_card_name"] = GiftCardTypes.Contains(type) ? "GIFT CARD" : "VISA";
-        data["account_option"] = GiftCardTypes.Contains(type) ? "8" : "3";
-        data["id_method"] = GiftCardTypes.Contains(type) ? "no_cvm" : mode == "signature" ? "signature" : "pin_online";
+        data["pan"] = giftCard ? "6035******7701" : "4761******0010";
+        data["issuer_card_name"] = giftCard ? "GIFT CARD" : "VISA";
+        data["account_option"] = giftCard ? "8" : "3";
+        data["id_method"] = giftCard ? "no_cvm" : mode == "signature" ? "signature" : "pin_online";
         if (data["authorization_code"] == null)
             data["authorization_code"] = "A" + sequence.ToString("D5");
         lastTransaction = Message(status == "0" ? "ok" : "not_ok", data, status == "0" ? Receipt(data, "APPROVED", mode == "signature" ? "\nSignature verified" : "") : Receipt(data, "CANCELLED", ""));
-        if (status == "0" && type != "reversal" && !GiftCardTypes.Contains(type))
+        if (status == "0" && type != "reversal" && !giftCard)
             lastApproved = data;
         return lastTransaction;
     }
