@@ -105,12 +105,14 @@ namespace MelveDex.Plugin.Velnemex.Switch
         public async Task<GiftCardResponse> GiftCardAsync(string transactionType, decimal? amount, EFTProgressUpdate progressUpdate)
         {
             PluginLogger.Log(LoggingLevel.Debug, "EFT.GiftCardAsync");
-            string request = JsonRequest.RequestBuilder.CreateGiftCardRequest(transactionType);
+            string request;
             if (amount.HasValue)
             {
                 DataValidation.VerifyAmount(amount.Value, ParamName.TotalAmount);
                 request = JsonRequest.RequestBuilder.CreateGiftCardRequest(amount.Value, transactionType);
             }
+            else
+                request = JsonRequest.RequestBuilder.CreateGiftCardRequest(transactionType);
             return ResponseBuilder.ProcessGiftCardResponse(await dal.ProcessTransactionAsync(request, progressUpdate));
         }
 
