@@ -20,7 +20,7 @@ namespace MelveDex.Plugin.Velnemex.Switch.JsonRequest
             PluginLogger.Log(LoggingLevel.Debug, "EFT.CreateGetLastTransactionRequest");
             BaseRequest req = new BaseRequest
             {
-                version = 1,
+                version = Constants.Version,
                 message_type = "get_last_transaction"
             };
             return JsonConvert.SerializeObject(req);
@@ -32,7 +32,7 @@ namespace MelveDex.Plugin.Velnemex.Switch.JsonRequest
             
             TransactionRequest request = new TransactionRequest
             { 
-                version = 1,
+                version = Constants.Version,
                 message_type = "init_transaction",
                 data = new Dictionary<string, object>
                 {
@@ -83,7 +83,7 @@ namespace MelveDex.Plugin.Velnemex.Switch.JsonRequest
             PluginLogger.Log(LoggingLevel.Debug, "EFT.CreateVoidRequest");
             TransactionRequest request = new TransactionRequest
             {
-                version = 1,
+                version = Constants.Version,
                 message_type = "init_transaction",
                 data = new Dictionary<string, object>
                 {
@@ -99,7 +99,7 @@ namespace MelveDex.Plugin.Velnemex.Switch.JsonRequest
             PluginLogger.Log(LoggingLevel.Debug, "EFT.CreateTokenSubscriptionRequest");
             TransactionRequest request = new TransactionRequest
             {
-                version = 1,
+                version = Constants.Version,
                 message_type = "init_transaction",
                 data = new Dictionary<string, object>
                 {
@@ -116,7 +116,7 @@ namespace MelveDex.Plugin.Velnemex.Switch.JsonRequest
             PluginLogger.Log(LoggingLevel.Debug, "EFT.CreateUpdateRequest");
             TransactionRequest request = new TransactionRequest
             {
-                version = 1,
+                version = Constants.Version,
                 message_type = "tms_update"
             };
             return JsonConvert.SerializeObject(request);
@@ -127,7 +127,7 @@ namespace MelveDex.Plugin.Velnemex.Switch.JsonRequest
             PluginLogger.Log(LoggingLevel.Debug, "EFT.CreateVoiceAuthorizationRequest");
             TransactionRequest request = new TransactionRequest
             {
-                version = 1,
+                version = Constants.Version,
                 message_type = "auth_code",
                 data = new Dictionary<string, object>
                 {
@@ -142,7 +142,7 @@ namespace MelveDex.Plugin.Velnemex.Switch.JsonRequest
             PluginLogger.Log(LoggingLevel.Debug, "EFT.CreateSignatureVerificationRequest");
             TransactionRequest request = new TransactionRequest
             {
-                version = 1,
+                version = Constants.Version,
                 message_type = accepted? "proceed":"abort",
             };
             return JsonConvert.SerializeObject(request);
@@ -153,7 +153,7 @@ namespace MelveDex.Plugin.Velnemex.Switch.JsonRequest
             BaseRequest req = new BaseRequest
             {
                 message_type = "get_properties",
-                version = 1
+                version = Constants.Version
             };
 
             return JsonConvert.SerializeObject(req);
@@ -165,7 +165,7 @@ namespace MelveDex.Plugin.Velnemex.Switch.JsonRequest
 
             TransactionRequest request = new TransactionRequest
             {
-                version = 1,
+                version = Constants.Version,
                 message_type = "init_transaction",
                 data = new Dictionary<string, object>
                 {
@@ -183,7 +183,7 @@ namespace MelveDex.Plugin.Velnemex.Switch.JsonRequest
 
             TransactionRequest request = new TransactionRequest
             {
-                version = 1,
+                version = Constants.Version,
                 message_type = "init_transaction",
                 data = new Dictionary<string, object>
                 {
